@@ -32,8 +32,9 @@ public class MonoBehaviourSingleton<T> : MonoBehaviour where T : Component
 				if(_instance == null)
 				{
 					// The prefab is looked up by the type's name, so the dictionary key must match
-					// T's class name exactly.
-					GameObject obj = Instantiate( GlobalPrefabs.Prefabs[typeof(T).Name] );
+					// T's class name exactly; with no such prefab, obj stays null.
+					GlobalPrefabs.Prefabs.TryGetValue( typeof(T).Name, out GameObject prefab );
+					GameObject obj = prefab != null ? Instantiate( prefab ) : null;
 					
 					// Notice the following does NOT use the Prefab version of the script!!!!
 						if(obj != null)
