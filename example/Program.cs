@@ -93,7 +93,8 @@ public static class Program
             + string.Join(", ", UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Where(t => t.parent == null).Select(t => t.name)));
 
         grid = SampleScene.Level();
-        Job(9, $"the next level's GameManager destroyed itself: {UnityEngine.Object.FindObjectsOfType(typeof(GameManager)).Length} GameManager, the first");
+        Job(9, $"the next level's GameManager destroyed itself: {UnityEngine.Object.FindObjectsOfType(typeof(GameManager)).Length} GameManager left, "
+            + $"the first, with island {GameManager.Instance.CurrentIslandId}");
         player = Grid.PlayerObject.GetComponent<Player>();
         player.SpawnDeathMarker();
         Job(13, $"death marker at {player.CurrentCell.ThisMarker.transform.position} on {player.CurrentCell.name}");

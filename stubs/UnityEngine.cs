@@ -38,7 +38,7 @@ namespace UnityEngine
         public override bool Equals(object other) => ReferenceEquals(this, other);
         public override int GetHashCode() => base.GetHashCode();
 
-        public static T Instantiate<T>(T original) where T : Object => (T)(Object)Engine.Clone((GameObject)(Object)original);
+        public static T Instantiate<T>(T original) where T : Object => (T)(Object)Engine.Clone(original as GameObject);
 
         // As in Unity, an object destroyed during a frame goes at the frame's end.
         public static void Destroy(Object obj)
@@ -432,10 +432,10 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        // Destroys every root object that DontDestroyOnLoad did not keep; hidden objects stay too.
+        // Destroys every root object that DontDestroyOnLoad did not keep.
         public static void LoadScene(string sceneName)
         {
-            foreach (var go in Engine.objects.Where(go => go.transform.parent == null && !go.kept && !go.asset && go.hideFlags == HideFlags.None).ToList())
+            foreach (var go in Engine.objects.Where(go => go.transform.parent == null && !go.kept && !go.asset).ToList())
                 Object.Destroy(go);
         }
     }

@@ -8,7 +8,7 @@ public class PlayerTests : SceneTest
 
     public PlayerTests() => grid = SampleScene.Level();
 
-    Player player => Grid.PlayerObject.GetComponent<Player>();
+    Player CurrentPlayer => Grid.PlayerObject.GetComponent<Player>();
 
     GridCell Cell(string at) => grid.GetComponentsInChildren<GridCell>().Single(cell => cell.name == "Cell " + at);
 
@@ -18,22 +18,22 @@ public class PlayerTests : SceneTest
     public void A_click_on_an_option_walks_there_and_the_grid_takes_the_arrival()
     {
         int clicks = 0, moves = 0;
-        player.Evt_PlayerClick += point => clicks++;
-        player.Evt_PlayerMoving += () => moves++;
+        CurrentPlayer.Evt_PlayerClick += point => clicks++;
+        CurrentPlayer.Evt_PlayerMoving += () => moves++;
         SampleScene.Click(1f, 0f);
         Assert.Equal("sound: sfx-gameplay-tile-azul-1 at pitch 1.00\n", Output.ToString().Replace("\r", ""));
         Assert.True(Cell("1,0").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("click"));
-        Assert.Same(Cell("1,0"), player.nextCell);
+        Assert.Same(Cell("1,0"), CurrentPlayer.nextCell);
 
         SampleScene.Frames(0.5f);
-        Assert.Null(player.nextCell);
+        Assert.Null(CurrentPlayer.nextCell);
         Assert.Equal(new Vector3(1f, 0f, -1f), Grid.PlayerObject.transform.position);
-        Assert.Same(Cell("1,0"), player.CurrentCell);
+        Assert.Same(Cell("1,0"), CurrentPlayer.CurrentCell);
         Assert.Equal(new[] { "Cell 0,0", "Cell 2,0", "Cell 1,1" }, grid.PossibleCellOptions.Select(cell => cell.name));
         Assert.Equal((1, 1), (clicks, moves));
 
         SampleScene.Frames(1.5f);
-        var broom = player.GetComponent<CharacterAnimation>().BroomAnimator;
+        var broom = CurrentPlayer.GetComponent<CharacterAnimation>().BroomAnimator;
         Assert.True(broom.GetCurrentAnimatorStateInfo(0).IsName("BroomIdle"));
         Assert.False(broom.GetComponent<AnimationAnchors>().Particles[0].isPlaying);
     }
@@ -62,20 +62,20 @@ public class PlayerTests : SceneTest
     public void Clicks_off_the_options_or_with_walking_off_stay_and_cleared_listeners_hear_nothing()
     {
         var moves = 0;
-        player.Evt_PlayerMoving += () => moves++;
+        CurrentPlayer.Evt_PlayerMoving += () => moves++;
         SampleScene.Click(2f, 0f);
         Assert.Contains("sfx-gameplay-tile-generico", Output.ToString());
-        player.ToggleWalk(false);
+        CurrentPlayer.ToggleWalk(false);
         SampleScene.Click(1f, 0f);
         SampleScene.Frames(0.5f);
-        Assert.Same(Cell("0,0"), player.CurrentCell);
+        Assert.Same(Cell("0,0"), CurrentPlayer.CurrentCell);
         Assert.DoesNotContain("azul", Output.ToString());
 
-        player.ToggleWalk(true);
-        player.ClearPlayerIsMoving();
+        CurrentPlayer.ToggleWalk(true);
+        CurrentPlayer.ClearPlayerIsMoving();
         SampleScene.Click(1f, 0f);
         SampleScene.Frames(0.5f);
-        Assert.Same(Cell("1,0"), player.CurrentCell);
+        Assert.Same(Cell("1,0"), CurrentPlayer.CurrentCell);
         Assert.Equal(0, moves);
     }
 
@@ -85,7 +85,7 @@ public class PlayerTests : SceneTest
         SampleScene.Drag(0.5f, (1f, 1f), (0f, 1f), (1f, 0f));
         Assert.Equal(new[] { "Cell 1,0", "Cell 1,1" }, Flagged().OrderBy(name => name));
         Assert.Equal("", Output.ToString());
-        Assert.Same(Cell("0,0"), player.CurrentCell);
+        Assert.Same(Cell("0,0"), CurrentPlayer.CurrentCell);
     }
 
     [Fact]
@@ -98,7 +98,7 @@ public class PlayerTests : SceneTest
         SampleScene.Frames(0.5f);
         Assert.Empty(Flagged());
         Assert.Equal("", Output.ToString());
-        Assert.Same(Cell("0,0"), player.CurrentCell);
+        Assert.Same(Cell("0,0"), CurrentPlayer.CurrentCell);
     }
 
     [Fact]
@@ -134,7 +134,7 @@ public class PlayerTests : SceneTest
     [Fact]
     public void Death_leaves_a_pooled_marker_and_the_skull_on_the_cell()
     {
-        var dead = player;
+        var dead = CurrentPlayer;
         var cell = dead.CurrentCell;
         dead.SpawnDeathMarker();
         Assert.Same(cell.transform, cell.ThisMarker.transform.parent);
@@ -152,9 +152,9 @@ public class PlayerTests : SceneTest
     [Fact]
     public void Sprite_layers_go_to_every_sprite_of_the_player()
     {
-        player.SetSpriteLayer(7);
-        Assert.All(player.GetComponentsInChildren<SpriteRenderer>(), renderer => Assert.Equal(7, renderer.sortingOrder));
-        player.EditorSetSpriteLayer();
-        Assert.Equal(new[] { 5, 5, 5, 5 }, player.GetComponentsInChildren<SpriteRenderer>().Select(renderer => renderer.sortingOrder));
+        CurrentPlayer.SetSpriteLayer(7);
+        Assert.All(CurrentPlayer.GetComponentsInChildren<SpriteRenderer>(), renderer => Assert.Equal(7, renderer.sortingOrder));
+        CurrentPlayer.EditorSetSpriteLayer();
+        Assert.Equal(new[] { 5, 5, 5, 5 }, CurrentPlayer.GetComponentsInChildren<SpriteRenderer>().Select(renderer => renderer.sortingOrder));
     }
 }
