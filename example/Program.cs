@@ -8,7 +8,7 @@ public static class Program
 {
     static void Job(int number, string result) => Console.WriteLine($"Job {number,2}: {result}");
 
-    static string Names(GridCell[] cells) => string.Join(" ", cells.Select(cell => cell.name));
+    static string Names(System.Collections.Generic.IEnumerable<GridCell> cells) => string.Join(" ", cells.Select(cell => cell.name));
 
     public static void Main()
     {
@@ -53,7 +53,7 @@ public static class Program
         SampleScene.Click(2f, 0f);
         SampleScene.Click(1f, 0f);
         SampleScene.Frames(0.5f);
-        Job(10, $"now on {player.CurrentCell.name}, options {Names(grid.PossibleCellOptions.ToArray())}; {clicks} click events, {moves} moving events");
+        Job(10, $"now on {player.CurrentCell.name}, options {Names(grid.PossibleCellOptions)}; {clicks} click events, {moves} moving events");
         Job(16, $"the shadow followed the player to {follower.transform.position}");
         SampleScene.Frames(1.5f);
         var broom = player.GetComponent<CharacterAnimation>().BroomAnimator;
@@ -61,9 +61,9 @@ public static class Program
 
         SampleScene.Drag(0.5f, (1f, 1f), (0f, 1f), (0f, 0f));
         var cells = grid.GetComponentsInChildren<GridCell>();
-        Job(11, "held on Cell 1,1, dragged over the special Cell 0,1 to Cell 0,0: flagged " + Names(cells.Where(cell => cell.IsFlagged).ToArray()));
+        Job(11, "held on Cell 1,1, dragged over the special Cell 0,1 to Cell 0,0: flagged " + Names(cells.Where(cell => cell.IsFlagged)));
         SampleScene.Click(1f, 1f);
-        Job(11, $"a click on flagged Cell 1,1 (an option) clears it and stays: flagged {Names(cells.Where(cell => cell.IsFlagged).ToArray())}, on {player.CurrentCell.name}");
+        Job(11, $"a click on flagged Cell 1,1 (an option) clears it and stays: flagged {Names(cells.Where(cell => cell.IsFlagged))}, on {player.CurrentCell.name}");
 
         MonoBehaviourSingleton<BoxedTutorial>.Instance.WindowActive = true;
         SampleScene.Add<TutorialDynamic>("TutorialDynamic", null).Active = true;

@@ -44,12 +44,11 @@ public static class SampleScene
         Add<GlobalPrefabs>("GlobalPrefabs", level.transform).PrefabList = new[] { menuPause.gameObject };
 
         var grid = Add<Grid>("Grid", level.transform);
-        var types = new[] { Sweeper.Types.Plain, Sweeper.Types.Plain, Sweeper.Types.End, Sweeper.Types.Special, Sweeper.Types.Plain };
-        var places = new[] { (0, 0), (1, 0), (2, 0), (0, 1), (1, 1) };
-        for (var i = 0; i < places.Length; i++)
+        foreach (var (x, y, type) in new[] { (0, 0, Sweeper.Types.Plain), (1, 0, Sweeper.Types.Plain), (2, 0, Sweeper.Types.End),
+                     (0, 1, Sweeper.Types.Special), (1, 1, Sweeper.Types.Plain) })
         {
-            var cell = Add<GridCell>($"Cell {places[i].Item1},{places[i].Item2}", grid.transform, places[i].Item1, places[i].Item2);
-            cell.Type = types[i];
+            var cell = Add<GridCell>($"Cell {x},{y}", grid.transform, x, y);
+            cell.Type = type;
             cell.gameObject.AddComponent<Animator>();
         }
         grid.StartCell = grid.GetComponentsInChildren<GridCell>()[0];
