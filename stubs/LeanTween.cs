@@ -1,6 +1,6 @@
 // Stand-in for LeanTween (outside tweening library, not served by a package registry): a small
 // working replacement with only the calls the scripts make. Its tweens advance with the frames,
-// from a hidden component of its own.
+// from a hidden component of its own that, as the library's, outlives scene loads.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -32,6 +32,7 @@ public class LeanTween : MonoBehaviour
         {
             var go = new GameObject("LeanTween") { hideFlags = HideFlags.HideAndDontSave };
             runner = go.AddComponent<LeanTween>();
+            DontDestroyOnLoad(go);
         }
         runner.tweens.Add(tween);
         return tween;
