@@ -27,8 +27,8 @@ public static class Program
         string Unlocks() => string.Join("  ", progression.Islands.Select(island =>
             $"{island.Id} {(island.GetUnlocked() ? "open" : "shut")} [{string.Concat(island.Levels.Select(level => level.GetUnlocked() ? "o" : "x"))}]"));
         Job(2, "islands [levels] with no scores: " + Unlocks());
-        foreach (var (key, stars) in new[] { ("A", 1, 3), ("A", 2, 3), ("A", 3, 1), ("B", 1, 3), ("B", 2, 3) }.Select(s => (PlayerPrefsKeys.GetLevelScoreKey(s.Item1, s.Item2), s.Item3)))
-            PlayerPrefsWrapper.SetInt(key, stars);
+        foreach (var (island, index, stars) in new[] { ("A", 1, 3), ("A", 2, 3), ("A", 3, 1), ("B", 1, 3), ("B", 2, 3) })
+            PlayerPrefsWrapper.SetInt(PlayerPrefsKeys.GetLevelScoreKey(island, index), stars);
         Job(3, "after A 3,3,1 and B 3,3 stars: " + Unlocks());
         PlayerPrefsWrapper.IncInt(PlayerPrefsKeys.DEATH_COUNT, 1);
         PlayerPrefsWrapper.IncInt(PlayerPrefsKeys.DEATH_COUNT, 1);
