@@ -1,12 +1,12 @@
 // The start: does the engine's part for the game's scripts (SampleScene builds the scene and feeds
-// the input), plays a short session and prints, job by job, what the scripts computed.
+// the input), plays a short session and prints, part by part, what the scripts computed.
 using System;
 using System.Linq;
 using UnityEngine;
 
 public static class Program
 {
-    static void Job(int number, string result) => Console.WriteLine($"Job {number,2}: {result}");
+    static void Show(string part, string result) => Console.WriteLine($"{part}: {result}");
 
     static string Names(System.Collections.Generic.IEnumerable<GridCell> cells) => string.Join(" ", cells.Select(cell => cell.name));
 
@@ -14,33 +14,33 @@ public static class Program
     {
         var grid = SampleScene.Level();
         var player = Grid.PlayerObject.GetComponent<Player>();
-        Job(7, $"PlayerPool.Pop gave {player.name}, active {player.gameObject.activeSelf}; the grid put it on {player.CurrentCell.name}");
-        Job(8, $"singletons: {PlayerPool.Instance.name} from the scene, {MonoBehaviourSingleton<MenuPause>.Instance.name} from GlobalPrefabs, "
+        Show("PlayerPool", $"Pop gave {player.name}, active {player.gameObject.activeSelf}; the grid put it on {player.CurrentCell.name}");
+        Show("Singletons", $"{PlayerPool.Instance.name} from the scene, {MonoBehaviourSingleton<MenuPause>.Instance.name} from GlobalPrefabs, "
             + $"{MonoBehaviourSingleton<EndLevelMenu>.Instance.GetType().Name} on a hidden new object ({MonoBehaviourSingleton<EndLevelMenu>.Instance.gameObject.hideFlags})");
 
         var progression = SampleScene.Progression();
         progression.Initialize();
-        Job(4, $"LoadState: island {GameManager.Instance.CurrentIslandId}, level {GameManager.Instance.CurrentLevelIndex} (saved by the last run, else A 1)");
-        Job(1, "mothers " + string.Join(", ", progression.Islands.Select(island => $"{island.Id}<-{island.GetMotherIsland()?.Id ?? "none"}"))
+        Show("Progression", $"LoadState: island {GameManager.Instance.CurrentIslandId}, level {GameManager.Instance.CurrentLevelIndex} (saved by the last run, else A 1)");
+        Show("Progression", "mothers " + string.Join(", ", progression.Islands.Select(island => $"{island.Id}<-{island.GetMotherIsland()?.Id ?? "none"}"))
             + "; tutorial ids " + string.Join(",", progression.TutorialIndexList));
         PlayerPrefsWrapper.DeleteAll();
         string Unlocks() => string.Join("  ", progression.Islands.Select(island =>
             $"{island.Id} {(island.GetUnlocked() ? "open" : "shut")} [{string.Concat(island.Levels.Select(level => level.GetUnlocked() ? "o" : "x"))}]"));
-        Job(2, "islands [levels] with no scores: " + Unlocks());
+        Show("Unlocks", "islands [levels] with no scores: " + Unlocks());
         foreach (var (island, index, stars) in new[] { ("A", 1, 3), ("A", 2, 3), ("A", 3, 1), ("B", 1, 3), ("B", 2, 3) })
             PlayerPrefsWrapper.SetInt(PlayerPrefsKeys.GetLevelScoreKey(island, index), stars);
-        Job(3, "after A 3,3,1 and B 3,3 stars: " + Unlocks());
+        Show("Unlocks", "after A 3,3,1 and B 3,3 stars: " + Unlocks());
         PlayerPrefsWrapper.IncInt(PlayerPrefsKeys.DEATH_COUNT, 1);
         PlayerPrefsWrapper.IncInt(PlayerPrefsKeys.DEATH_COUNT, 1);
         PlayerPrefsWrapper.IncFloat(PlayerPrefsKeys.PLAYTIME, 1.5f);
         PlayerPrefsWrapper.DeleteKey(PlayerPrefsKeys.SWEEP_COUNT);
-        Job(5, $"deaths {PlayerPrefsWrapper.GetInt(PlayerPrefsKeys.DEATH_COUNT)}, playtime {PlayerPrefsWrapper.GetFloat(PlayerPrefsKeys.PLAYTIME)}, "
+        Show("PlayerPrefsWrapper", $"deaths {PlayerPrefsWrapper.GetInt(PlayerPrefsKeys.DEATH_COUNT)}, playtime {PlayerPrefsWrapper.GetFloat(PlayerPrefsKeys.PLAYTIME)}, "
             + $"A:3 saved {PlayerPrefsWrapper.HasKey("A:3")}, sweeps saved {PlayerPrefsWrapper.HasKey(PlayerPrefsKeys.SWEEP_COUNT)}");
 
         var marker = PoolManager.Instance.Pop("Death Marker");
         var second = PoolManager.Instance.Pop("Death Marker");
         marker.GetComponent<PoolElement>().ActionFinished();
-        Job(6, $"two pops from a new pool of 1 ({marker.transform.parent.name} now holds {marker.transform.parent.childCount}); "
+        Show("PoolManager", $"two pops from a new pool of 1 ({marker.transform.parent.name} now holds {marker.transform.parent.childCount}); "
             + $"the finished one is back: active {marker.activeSelf}, popped again {PoolManager.Instance.Pop("Death Marker") == marker}");
 
         var clicks = 0;
@@ -53,53 +53,53 @@ public static class Program
         SampleScene.Click(2f, 0f);
         SampleScene.Click(1f, 0f);
         SampleScene.Frames(0.5f);
-        Job(10, $"now on {player.CurrentCell.name}, options {Names(grid.PossibleCellOptions)}; {clicks} click events, {moves} moving events");
-        Job(16, $"the shadow followed the player to {follower.transform.position}");
+        Show("Walk", $"now on {player.CurrentCell.name}, options {Names(grid.PossibleCellOptions)}; {clicks} click events, {moves} moving events");
+        Show("PositionFollow", $"the shadow followed the player to {follower.transform.position}");
         SampleScene.Frames(1.5f);
         var broom = player.GetComponent<CharacterAnimation>().BroomAnimator;
-        Job(10, $"after a pause the broom idles: {broom.GetCurrentAnimatorStateInfo(0).IsName("BroomIdle")}, dust playing {broom.GetComponent<AnimationAnchors>().Particles[0].isPlaying}");
+        Show("Walk", $"after a pause the broom idles: {broom.GetCurrentAnimatorStateInfo(0).IsName("BroomIdle")}, dust playing {broom.GetComponent<AnimationAnchors>().Particles[0].isPlaying}");
 
         SampleScene.Drag(0.5f, (1f, 1f), (0f, 1f), (0f, 0f));
         var cells = grid.GetComponentsInChildren<GridCell>();
-        Job(11, "held on Cell 1,1, dragged over the special Cell 0,1 to Cell 0,0: flagged " + Names(cells.Where(cell => cell.IsFlagged)));
+        Show("Flags", "held on Cell 1,1, dragged over the special Cell 0,1 to Cell 0,0: flagged " + Names(cells.Where(cell => cell.IsFlagged)));
         SampleScene.Click(1f, 1f);
-        Job(11, $"a click on flagged Cell 1,1 (an option) clears it and stays: flagged {Names(cells.Where(cell => cell.IsFlagged))}, on {player.CurrentCell.name}");
+        Show("Flags", $"a click on flagged Cell 1,1 (an option) clears it and stays: flagged {Names(cells.Where(cell => cell.IsFlagged))}, on {player.CurrentCell.name}");
 
         MonoBehaviourSingleton<BoxedTutorial>.Instance.WindowActive = true;
         SampleScene.Add<TutorialDynamic>("TutorialDynamic", null).Active = true;
         foreach (var step in new[] { "boxed tutorial hidden", "dynamic tutorial's button pressed", "paused" })
         {
             SampleScene.Tap(KeyCode.Escape);
-            Job(12, $"Escape: {step}: window {MonoBehaviourSingleton<BoxedTutorial>.Instance.WindowActive}, "
+            Show("Escape", $"{step}: window {MonoBehaviourSingleton<BoxedTutorial>.Instance.WindowActive}, "
                 + $"dynamic {TutorialDynamic.Instance.Active}, pause {MonoBehaviourSingleton<MenuPause>.Instance.State}");
         }
         SampleScene.Click(2f, 0f);
         SampleScene.Tap(KeyCode.Escape);
-        Job(12, $"a click while paused is ignored ({clicks} click events); Escape again: {MonoBehaviourSingleton<MenuPause>.Instance.State}");
+        Show("Escape", $"a click while paused is ignored ({clicks} click events); Escape again: {MonoBehaviourSingleton<MenuPause>.Instance.State}");
 
         player.SetSpriteLayer(7);
         var orders = () => string.Join(",", player.GetComponentsInChildren<SpriteRenderer>().Select(renderer => renderer.sortingOrder));
-        Job(14, $"SetSpriteLayer(7): {orders()}");
+        Show("Sprite layers", $"SetSpriteLayer(7): {orders()}");
         player.EditorSetSpriteLayer();
-        Job(14, $"Set Layer (LayerOrder {player.LayerOrder}): {orders()}");
+        Show("Sprite layers", $"Set Layer (LayerOrder {player.LayerOrder}): {orders()}");
 
         Console.WriteLine("Walk to the End cell:");
         SampleScene.Click(2f, 0f);
         SampleScene.Frames(0.5f);
-        Job(10, $"on {player.CurrentCell.name} at {Grid.PlayerObject.transform.position}, game over {grid.GameOver}");
+        Show("Walk", $"on {player.CurrentCell.name} at {Grid.PlayerObject.transform.position}, game over {grid.GameOver}");
         MonoBehaviourSingleton<EndLevelMenu>.Instance.AnimDone = true;
         SampleScene.Tap(KeyCode.Escape);
-        Job(12, "Escape after the end menu's animation left the level; roots kept: "
+        Show("Escape", "after the end menu's animation it left the level; roots kept: "
             + string.Join(", ", UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Where(t => t.parent == null).Select(t => t.name)));
 
         grid = SampleScene.Level();
-        Job(9, $"the next level's GameManager destroyed itself: {UnityEngine.Object.FindObjectsOfType(typeof(GameManager)).Length} GameManager left, "
+        Show("Persistent singletons", $"the next level's GameManager destroyed itself: {UnityEngine.Object.FindObjectsOfType(typeof(GameManager)).Length} GameManager left, "
             + $"the first, with island {GameManager.Instance.CurrentIslandId}");
         player = Grid.PlayerObject.GetComponent<Player>();
         player.SpawnDeathMarker();
-        Job(13, $"death marker at {player.CurrentCell.ThisMarker.transform.position} on {player.CurrentCell.name}");
+        Show("Death", $"death marker at {player.CurrentCell.ThisMarker.transform.position} on {player.CurrentCell.name}");
         player.DestroyAndLeaveSkull();
-        Job(13, $"player gone {Grid.PlayerObject == null}; left on {player.CurrentCell.name}: {Children(player.CurrentCell.transform)}");
+        Show("Death", $"player gone {Grid.PlayerObject == null}; left on {player.CurrentCell.name}: {Children(player.CurrentCell.transform)}");
 
         var holder = new GameObject("Platform objects");
         holder.SetActive(false);
@@ -108,8 +108,8 @@ public static class Program
         var layered = SampleScene.Add<SpriteRenderer>("Layered", holder.transform);
         Engine.Serialize(layered.gameObject.AddComponent<SetOrderInLayer>(), "_sortingOrder", 3);
         holder.SetActive(true);
-        Job(15, "on Awake, kept: " + string.Join(", ", holder.transform.GetComponentsInChildren<PlatformDependent>().Select(p => p.name)));
-        Job(17, $"SetOrderInLayer on Awake: sorting order {layered.sortingOrder}");
+        Show("PlatformDependent", "on Awake, kept: " + string.Join(", ", holder.transform.GetComponentsInChildren<PlatformDependent>().Select(p => p.name)));
+        Show("SetOrderInLayer", $"on Awake: sorting order {layered.sortingOrder}");
 
         Console.WriteLine("Save: the selection goes to the device for the next run.");
         GameManager.Instance.CurrentIslandId = "B";
