@@ -37,9 +37,8 @@ public class Pool
     {
         // The prefab is loaded from Resources under "Poolables/" and must carry a PoolElement
         // component, or the cast gives null and Push throws.
-        Object resource = Resources.Load( "Poolables/" + mResourceName );
-        Object newObject = Object.Instantiate( resource );
-        GameObject newGameObject = newObject as GameObject;
+        Object resource = Resources.Load( PoolManager.POOL_PATH_PREFIX + mResourceName );
+        GameObject newGameObject = Object.Instantiate( resource ) as GameObject;
         PoolElement poolElem = newGameObject.GetComponent( typeof( PoolElement ) ) as PoolElement;
 
         Push( poolElem, newGameObject, true );
