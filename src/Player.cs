@@ -337,7 +337,7 @@ public class Player : MonoBehaviour
 			}
 
 		// Manda para o comando de movimentação do jogador
-        var start = base.gameObject.transform.position;
+        var start = transform.position;
         // Subtracting forward pulls the player one unit toward the camera on z so it draws in
         // front of the cell.
         var end = cell.transform.position - Vector3.forward;	
